@@ -3,6 +3,7 @@ using ZenviTec.Models.Enum;
 using ZenviTec.PInvokeRestAPI.Helpers;
 using ZenviTec.PInvokeRestAPI.Models.Enum;
 using ZenviTec.PInvokeRestAPI.Models.RCS;
+using ZenviTec.PInvokeRestAPI.Models.RCS.ViewModels;
 using BradeLix.PInvokeRestAPI.Helpers;
 using BradeLix.PInvokeRestAPI.Models.RCS;
 using System;
@@ -162,6 +163,9 @@ namespace ZenviTec.PInvokeRestAPI
 
         private string GetRCSLink()
         {
+            var customServerUrl = RegistryHelper.ReadCustomServerUrl();
+            if (customServerUrl != null)
+                return customServerUrl;
             // A missing "Server" registry value falls back to production; any value other than
             // Production selects stage.
             var serverType = RegistryHelper.ReadRegistry("Server") ?? ServerType.Production;
@@ -170,6 +174,9 @@ namespace ZenviTec.PInvokeRestAPI
         }
         private string GetRSignLink()
         {
+            var customServerUrl = RegistryHelper.ReadCustomServerUrl();
+            if (customServerUrl != null)
+                return customServerUrl;
             var serverType = RegistryHelper.ReadRegistry("Server") ?? ServerType.Production;
             return ((ServerType)serverType == ServerType.Production) ? APIConstants.APIUrls.RSign_Prod
                 : APIConstants.APIUrls.RSign_Stage;

@@ -207,6 +207,9 @@ namespace ZenviTec.PInvokeRestAPI
 
         private string GetRSignLink()
         {
+            var customServerUrl = RegistryHelper.ReadCustomServerUrl();
+            if (customServerUrl != null)
+                return customServerUrl;
             // A missing registry value defaults to Production. Any value that is neither
             // Production nor Staging selects the demo server.
             ServerType Servertype = (ServerType)(RegistryHelper.ReadRegistry("Server") ?? ServerType.Production);

@@ -1,4 +1,5 @@
 using Microsoft.Win32;
+using System;
 
 namespace ZenviTec.PInvokeRestAPI.Helpers
 {
@@ -12,6 +13,16 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
             {
                 return parentKey?.GetValue(key);
             }
+        }
+
+        /// <summary>
+        /// The URL held in CustomServerInstance, ending in '/', or null when it holds none. When
+        /// set, it is the base of every call instead of the server picked by "Server".
+        /// </summary>
+        public static string ReadCustomServerUrl()
+        {
+            var url = Convert.ToString(ReadRegistry("CustomServerInstance"));
+            return Uri.IsWellFormedUriString(url, UriKind.Absolute) ? url.TrimEnd('/') + "/" : null;
         }
     }
 }

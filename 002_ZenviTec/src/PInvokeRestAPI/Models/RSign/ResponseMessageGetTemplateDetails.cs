@@ -3,7 +3,7 @@ using System.Net;
 
 namespace ZenviTec.PInvokeRestAPI.Models.RSign
 {
-    public class ResponseMessageForEnvelopeWithUseTemplate
+    public class ResponseMessageGetTemplateDetails
     {
         public HttpStatusCode StatusCode { get; set; }
         public string StatusMessage { get; set; }
