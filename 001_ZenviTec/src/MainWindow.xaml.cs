@@ -1,7 +1,6 @@
-using GongSolutions.Wpf.DragDrop;
 using Newtonsoft.Json;
 using ZenviTec.Helpers;
-using ZenviTec.Helpers.Constants;
+using static ZenviTec.Helpers.Constants;
 using ZenviTec.Models;
 using ZenviTec.Models.Enum;
 using ZenviTec.PInvokeRestAPI.Models.RCS;
@@ -558,7 +557,7 @@ namespace ZenviTec
                             App.FileQueue.Add(file);
                         }
                     }
-                    this.ShowPrintOption();
+                    this.Dispatcher.Invoke(this.ShowPrintOption);
                 }
                 catch (Exception ex)
                 {
@@ -753,7 +752,7 @@ namespace ZenviTec
             {
                 if (!string.IsNullOrWhiteSpace(token))
                 {
-                    _ = Task.Factory.StartNew(() =>
+                    Task.Factory.StartNew(() =>
                     {
                         return App.RCSApiHelper.GetUserInfo("bearer", token);
                     }).ContinueWith((prev) =>
