@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
+using ZenviTec.Models.Enum;
 using ZenviTec.ViewModels;
 
 namespace ZenviTec.Views
@@ -64,7 +65,7 @@ namespace ZenviTec.Views
             }
             catch (Exception ex)
             {
-                App.Logger.Log(Models.Enum.LogLevels.ERROR, ex);
+                App.Logger.Log(LogLevels.ERROR, ex);
             }
         }
 
@@ -78,7 +79,7 @@ namespace ZenviTec.Views
             }
             catch (Exception ex)
             {
-                App.Logger.Log(Models.Enum.LogLevels.ERROR, ex);
+                App.Logger.Log(LogLevels.ERROR, ex);
             }
             finally
             {
