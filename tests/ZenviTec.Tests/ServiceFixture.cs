@@ -22,6 +22,7 @@ namespace ZenviTec.Tests
         public const string Password = "Secret-123";
         public static readonly Guid TemplateId = new Guid("6b1f3c2e-7a51-4c1e-9d0a-1f2e3d4c5b6a");
         public static readonly Guid RuleId = new Guid("3c4d5e6f-3333-4a1b-9c2d-3e4f5a6b7c8d");
+        private const string KeyPath = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\ZenviTec\Print Driver";
 
         private readonly SigningServer server;
         public string Url { get; }
@@ -38,7 +39,7 @@ namespace ZenviTec.Tests
             probe.Stop();
             server = new SigningServer(Url, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json"));
             server.Start();
-            using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\ZenviTec\Print Driver"))
+            using (var key = Registry.CurrentUser.CreateSubKey(KeyPath))
                 key.SetValue("CustomServerInstance", Url);
             RCS = new RCSAPIHelper(LogFile, APILogLevels.DEBUG);
             RSign = new RSignAPIHelper(LogFile, APILogLevels.DEBUG);
@@ -48,6 +49,8 @@ namespace ZenviTec.Tests
         public void Dispose()
         {
             server.Dispose();
+            using (var key = Registry.CurrentUser.OpenSubKey(KeyPath, true))
+                key?.DeleteValue("CustomServerInstance", false);
         }
     }
 

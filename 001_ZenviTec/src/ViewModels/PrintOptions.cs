@@ -189,6 +189,8 @@ namespace ZenviTec.ViewModels
         /// </summary>
         private string Upload(int action, string token, List<FileDetails> files, string draftId)
         {
+            if (files.Count == 0)
+                throw new InvalidOperationException(Convert.ToString(App.MinoZoResource["PrintError_NoFiles"]));
             string envelopeId;
             if (action == PrintActions.SendToNewEnvelope || action == PrintActions.CreateNewTemplate)
                 envelopeId = App.RSignAPIHelper.InitializeEnvelope(token, action, string.Empty);
@@ -206,8 +208,6 @@ namespace ZenviTec.ViewModels
                 DocumentBase64Data = Convert.ToBase64String(File.ReadAllBytes(file.FilePath)),
                 PrintActions = action
             }).ToList();
-            if (requests.Count == 0)
-                throw new InvalidOperationException(Convert.ToString(App.MinoZoResource["PrintError_NoFiles"]));
 
             UploadLocalDocumentResponse response = App.RSignAPIHelper.UploadMultiLocalDocument(token, requests, action);
             if (response.StatusCode != HttpStatusCode.OK)
