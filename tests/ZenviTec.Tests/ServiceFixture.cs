@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using Microsoft.Win32;
 using SigningService;
 using Xunit;
+using ZenviTec.Helpers;
 using ZenviTec.Models.Enum;
 using ZenviTec.PInvokeRestAPI;
 
@@ -22,7 +23,6 @@ namespace ZenviTec.Tests
         public const string Password = "Secret-123";
         public static readonly Guid TemplateId = new Guid("6b1f3c2e-7a51-4c1e-9d0a-1f2e3d4c5b6a");
         public static readonly Guid RuleId = new Guid("3c4d5e6f-3333-4a1b-9c2d-3e4f5a6b7c8d");
-        private const string KeyPath = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\ZenviTec\Print Driver";
 
         private readonly SigningServer server;
         public string Url { get; }
@@ -39,7 +39,7 @@ namespace ZenviTec.Tests
             probe.Stop();
             server = new SigningServer(Url, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json"));
             server.Start();
-            using (var key = Registry.CurrentUser.CreateSubKey(KeyPath))
+            using (var key = Registry.CurrentUser.CreateSubKey(Constants.RegistryPath.HKCU_UninstallMinoZoPrint))
                 key.SetValue("CustomServerInstance", Url);
             RCS = new RCSAPIHelper(LogFile, APILogLevels.DEBUG);
             RSign = new RSignAPIHelper(LogFile, APILogLevels.DEBUG);
@@ -49,7 +49,7 @@ namespace ZenviTec.Tests
         public void Dispose()
         {
             server.Dispose();
-            using (var key = Registry.CurrentUser.OpenSubKey(KeyPath, true))
+            using (var key = Registry.CurrentUser.OpenSubKey(Constants.RegistryPath.HKCU_UninstallMinoZoPrint, true))
                 key?.DeleteValue("CustomServerInstance", false);
         }
     }
