@@ -161,6 +161,8 @@ namespace ZenviTec.Tests
             string encrypted = Encrypt.EncryptQueryString("ru=ann&rpk=42", "8bytekey");
             Assert.NotEqual("ru=ann&rpk=42", encrypted);
             Assert.Equal("ru=ann&rpk=42", Encrypt.Decrypt(encrypted, "8bytekey"));
+            Assert.Null(Encrypt.Decrypt("not base64!", "8bytekey"));
+            Assert.Null(Encrypt.EncryptQueryString("ru=ann&rpk=42", "short"));
         }
     }
 }

@@ -33,6 +33,13 @@ namespace ZenviTec.Tests
             Assert.Contains("failure - ", lines[1]);
             Assert.StartsWith("TRACE", lines[2]);
             Assert.EndsWith("ver. " + CommonHelper.GetVersionNumber(), lines[2]);
+
+            // A bare file name, as an empty log folder setting gives, logs in the working folder.
+            var bare = new Logger("ZenviTec.txt");
+            var bareApi = new BradeLix.PInvokeRestAPI.Helpers.APILogger("ZenviTec.API.txt");
+            Assert.True(File.Exists(bare.FileName) && File.Exists(bareApi.FileName));
+            File.Delete(bare.FileName);
+            File.Delete(bareApi.FileName);
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace ZenviTec.Helpers
             // For "C:\logs\app.log" started on 5 March 2024 this gives "C:\logs\app.2024-3-5.txt";
             // month and day are not zero-padded.
             FileName = $"{Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName))}.{DateTime.Now.Year}-{DateTime.Now.Month}-{DateTime.Now.Day}.txt";
-            if (!Directory.Exists(Path.GetDirectoryName(FileName)))
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(FileName)) && !Directory.Exists(Path.GetDirectoryName(FileName)))
                 Directory.CreateDirectory(Path.GetDirectoryName(FileName));
             if (!File.Exists(FileName))
                 File.Create(FileName).Dispose();

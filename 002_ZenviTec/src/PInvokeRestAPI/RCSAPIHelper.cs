@@ -112,7 +112,7 @@ namespace ZenviTec.PInvokeRestAPI
         {
             new APILogger(logPath, logLevel).Log(APILogLevels.TRACE, "GetUserInfo is called");
             var responsemsg = new HttpResponseMessage();
-            HttpClient httpClient = new HttpClient
+            using HttpClient httpClient = new HttpClient
             {
                 BaseAddress = new Uri(GetRCSLink())
             };
@@ -144,8 +144,8 @@ namespace ZenviTec.PInvokeRestAPI
             };
             var json = JsonConvert.SerializeObject(forgotPasswordModel);
 
-            var content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
-            HttpClient httpClient = new HttpClient
+            using var content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
+            using HttpClient httpClient = new HttpClient
             {
                 BaseAddress = new Uri(GetRCSLink())
             };

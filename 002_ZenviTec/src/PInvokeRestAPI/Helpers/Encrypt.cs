@@ -7,7 +7,6 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
 {
     public static class Encrypt
     {
-        private static byte[] key = new byte[0];
         private static readonly byte[] IV =
             { 0x12, 0x34, 0x56, 0x78, 0x90, 0xab, 0xcd, 0xef };
 
@@ -20,7 +19,7 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
                     return null;
                 }
 
-                key = System.Text.Encoding.UTF8.GetBytes(sEncryptionKey);
+                byte[] key = System.Text.Encoding.UTF8.GetBytes(sEncryptionKey);
 
                 var provider = new DESCryptoServiceProvider();
 
@@ -33,9 +32,9 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
                 return System.Text.Encoding.UTF8.GetString(ms.ToArray());
 
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                return ex.Message;
+                return null;
             }
         }
 
@@ -48,7 +47,7 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
                     return null;
                 }
 
-                key = System.Text.Encoding.UTF8.GetBytes(SEncryptionKey);
+                byte[] key = System.Text.Encoding.UTF8.GetBytes(SEncryptionKey);
 
                 var provider = new DESCryptoServiceProvider();
 
@@ -60,9 +59,9 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
                 return Convert.ToBase64String(ms.ToArray());
 
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                return ex.Message;
+                return null;
             }
         }
     }

@@ -32,8 +32,9 @@ namespace BradeLix.PInvokeRestAPI.Helpers
                 Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName)),
                 DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
 
-            // Create the log file directory if it does not exist.
-            if (!Directory.Exists(Path.GetDirectoryName(FileName)))
+            // Create the log file directory if it does not exist; a bare file name has none and
+            // is written in the working folder.
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(FileName)) && !Directory.Exists(Path.GetDirectoryName(FileName)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(FileName));
             }
