@@ -381,7 +381,7 @@ namespace ZenviTec
             {
                 if (IsSignedInSuccess)
                 {
-                    string _migratedUrl = $"{App.RegistryService.ServerUrl}Account/RSignDetails?ru={App.RegistryService.UserEmail}&rpk={App.RegistryService.GetEncryptedToken()}";
+                    string _migratedUrl = $"{App.RegistryService.ServerUrl}Account/RSignDetails?ru={WebUtility.UrlEncode(App.RegistryService.UserEmail)}&rpk={WebUtility.UrlEncode(App.RegistryService.GetEncryptedToken())}";
                     // The scheme is checked without regard to case before the browser is launched.
                     if (!String.IsNullOrWhiteSpace(_migratedUrl) && (_migratedUrl.ToLower().StartsWith("http://") || _migratedUrl.ToLower().StartsWith("https://")))
                     {
@@ -463,22 +463,6 @@ namespace ZenviTec
             {
                 System.Windows.Application.Current.Shutdown();
             }
-            if (eventArgs.ClickedItem.Tag.ToString() == "GotoRSign")
-            {
-                if (IsSignedInSuccess)
-                {
-                    string _migratedUrl = $"{App.RegistryService.ServerUrl}Account/RSignDetails?ru={App.RegistryService.UserEmail}&rpk={App.RegistryService.GetEncryptedToken()}";
-                    if (!String.IsNullOrWhiteSpace(_migratedUrl) && (_migratedUrl.ToLower().StartsWith("http://") || _migratedUrl.ToLower().StartsWith("https://")))
-                    {
-                        CommonHelper.LaunchBrowser(_migratedUrl);
-                    }
-                }
-                else
-                {
-                    CommonHelper.LaunchBrowser(App.RegistryService.ServerUrl);
-                }
-
-            }
             if (eventArgs.ClickedItem.Tag.ToString() == "OpenZenviTec")
             {
                 this.ShowPrintOption();
@@ -554,7 +538,7 @@ namespace ZenviTec
                     {
                         foreach (var file in data)
                         {
-                            App.FileQueue.Add(file);
+                            this.Dispatcher.Invoke(() => App.FileQueue.Add(file));
                         }
                     }
                     this.Dispatcher.Invoke(this.ShowPrintOption);
@@ -828,7 +812,7 @@ namespace ZenviTec
         {
             try
             {
-                string url = $"{endUri}Account/RSignDetailsEncr?ru={email}&rpk={token}";
+                string url = $"{endUri}Account/RSignDetailsEncr?ru={WebUtility.UrlEncode(email)}&rpk={WebUtility.UrlEncode(token)}";
                 string contents = "";
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
                 webRequest.AutomaticDecompression = DecompressionMethods.GZip;

@@ -234,8 +234,7 @@ namespace ZenviTec.Services
                                             // found wins.
                                             if (!browserList.ContainsKey(name))
                                             {
-                                                // The command key opened here is never disposed.
-                                                RegistryKey cmd = subkey.OpenSubKey(@"shell\open\command", false);
+                                                using RegistryKey cmd = subkey.OpenSubKey(@"shell\open\command", false);
 
                                                 if (cmd != null)
                                                 {
@@ -284,8 +283,7 @@ namespace ZenviTec.Services
                     if (currentMajorVersionNumber != null && double.Parse(currentMajorVersionNumber.ToString()) >= 10)
                     {
                         // Edge is detected by the presence of this per-user package storage key.
-                        // The key is not disposed.
-                        RegistryKey edgeKey = Registry.CurrentUser.OpenSubKey(@"Software\Classes\Local Settings\Software\Microsoft\Windows\CurrentVersion\AppContainer\Storage\microsoft.microsoftedge_8wekyb3d8bbwe");
+                        using RegistryKey edgeKey = Registry.CurrentUser.OpenSubKey(@"Software\Classes\Local Settings\Software\Microsoft\Windows\CurrentVersion\AppContainer\Storage\microsoft.microsoftedge_8wekyb3d8bbwe");
                         if (edgeKey != null)
                         {
                             // Edge is stored under a URI scheme rather than an executable path.
@@ -543,11 +541,9 @@ namespace ZenviTec.Services
                 // exception is caught below and logged, so nothing is saved.
                 using (var zenviTecSubKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLU_UninstallMinoZoPrintWow64, true))
                 {
-                    // This line also modifies the LogPath property in memory by wrapping it in
-                    // quotes. Calling this method twice will nest the quotes, and anything that
-                    // reads LogPath afterwards sees the quoted form.
-                    LogPath = string.IsNullOrWhiteSpace(LogPath) ? string.Empty : $"\"{LogPath}\"";
-                    zenviTecSubKey.SetValue("LogPath", LogPath ?? string.Empty);
+                    // The path is stored in quotes but kept unquoted in memory, as
+                    // SaveCurrentUserLogSettings does.
+                    zenviTecSubKey.SetValue("LogPath", string.IsNullOrWhiteSpace(LogPath) ? string.Empty : $"\"{LogPath}\"");
                     zenviTecSubKey.SetValue("ServerInstance", ServerInstance);
                     zenviTecSubKey.SetValue("CustomServerInstance", CustomServerInstance ?? string.Empty);
                     zenviTecSubKey.SetValue("PersistLogin", Convert.ToInt32(PersistLogin));
@@ -579,16 +575,16 @@ namespace ZenviTec.Services
                     zenviTecSubKey.SetValue("AlwaysShowPrintingOptions", Convert.ToInt32(AlwaysShowPrintingOptions));
                     zenviTecSubKey.SetValue("AutomaticallyGotoRSign", Convert.ToInt32(AutomaticallyGotoRSign));
                     zenviTecSubKey.SetValue("ResetSessionOnFinish", Convert.ToInt32(ResetSessionOnFinish));
-                    // SetValue throws on a null value. A null Browser or ServerUrl therefore
-                    // aborts the rest of the save, and that exception is caught and logged below.
-                    zenviTecSubKey.SetValue("Browser", Browser);
+                    // SetValue throws on a null value, so a missing Browser or ServerUrl is saved
+                    // empty.
+                    zenviTecSubKey.SetValue("Browser", Browser ?? string.Empty);
                     zenviTecSubKey.SetValue("Language", Language ?? string.Empty);
                     zenviTecSubKey.SetValue("LogLevel", (int)LoggerLevel);
                     zenviTecSubKey.SetValue("LoginOnStartUp", Convert.ToInt32(LoginOnStartUp));
                     // The value is written as "ServerUrl" here, while SaveCurrentUserServerSetting
                     // writes "serverUrl". Registry value names are case-insensitive, so both calls
                     // refer to the same value.
-                    zenviTecSubKey.SetValue("ServerUrl", ServerUrl);
+                    zenviTecSubKey.SetValue("ServerUrl", ServerUrl ?? string.Empty);
                 }
             }
             catch (Exception ex)
@@ -920,8 +916,7 @@ namespace ZenviTec.Services
                     // return null unless the key is deleted in between.
                     if (key == null)
                     {
-                        // The RegistryKey returned here is not disposed.
-                        Registry.CurrentUser.CreateSubKey(RegistryPath.HKCU_UninstallMinoZoPrint);
+                        Registry.CurrentUser.CreateSubKey(RegistryPath.HKCU_UninstallMinoZoPrint)?.Dispose();
                     }
                 }
 
@@ -947,11 +942,11 @@ namespace ZenviTec.Services
             try
             {
 
-                RegistryKey zenviTecKey;
+                using RegistryKey zenviTecKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLU_UninstallMinoZoPrintWow64);
 
                 // MaxFileSize is read from the HKLM WOW6432Node key. When the key or value is
                 // absent, Defaults.MaxFileSize is used.
-                if ((zenviTecKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLU_UninstallMinoZoPrintWow64)) != null)
+                if (zenviTecKey != null)
                 {
                     object fileSize;
 

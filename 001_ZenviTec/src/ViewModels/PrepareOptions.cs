@@ -671,10 +671,9 @@ namespace ZenviTec.ViewModels
         private bool CheckMultipleSigner(Guid RecipientType)
         {
             bool result = false;
-            // Emails are trimmed but compared case-sensitively, so differently cased copies are
-            // not seen as duplicates. A null email among the rows would throw in Trim. Print only
-            // gets here after the empty-email check has passed.
-            var itemsGroupedByPlace = TemplateRoleBasicInfo.Where(x => x.RecipientTypeID == RecipientType).ToList().GroupBy(x => x.RecipientEmail.Trim()).Where(g => g.Count() > 1)
+            // Emails are trimmed and compared without regard to case. A null email among the rows
+            // would throw in Trim. Print only gets here after the empty-email check has passed.
+            var itemsGroupedByPlace = TemplateRoleBasicInfo.Where(x => x.RecipientTypeID == RecipientType).ToList().GroupBy(x => x.RecipientEmail.Trim(), StringComparer.OrdinalIgnoreCase).Where(g => g.Count() > 1)
                    .Select(y => new { Element = y.Key, Counter = y.Count() }).ToList();
             if (itemsGroupedByPlace.Count > 0)
             {
