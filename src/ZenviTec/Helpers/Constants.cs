@@ -28,8 +28,8 @@ namespace ZenviTec.Helpers
             /// This path sits under HKCU and differs in form from the two machine-wide paths below.
             /// </summary>
             public static readonly string HKCU_UninstallMinoZoPrint = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\ZenviTec\Print Driver";
-            public static readonly string HKLU_UninstallMinoZoPrintWow64 = @"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall\MinoZoPrintDriver";
-            public static readonly string HKLU_UninstallMinoZoPrint = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\MinoZoPrintDriver";
+            public static readonly string HKLM_UninstallMinoZoPrintWow64 = @"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall\MinoZoPrintDriver";
+            public static readonly string HKLM_UninstallMinoZoPrint = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\MinoZoPrintDriver";
         }
 
         public static class PrintActions

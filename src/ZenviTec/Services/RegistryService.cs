@@ -539,7 +539,7 @@ namespace ZenviTec.Services
             {
                 // If the key is missing, OpenSubKey returns null and SetValue throws. That
                 // exception is caught below and logged, so nothing is saved.
-                using (var zenviTecSubKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLU_UninstallMinoZoPrintWow64, true))
+                using (var zenviTecSubKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLM_UninstallMinoZoPrintWow64, true))
                 {
                     // The path is stored in quotes but kept unquoted in memory, as
                     // SaveCurrentUserLogSettings does.
@@ -942,7 +942,7 @@ namespace ZenviTec.Services
             try
             {
 
-                using RegistryKey zenviTecKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLU_UninstallMinoZoPrintWow64);
+                using RegistryKey zenviTecKey = Registry.LocalMachine.OpenSubKey(RegistryPath.HKLM_UninstallMinoZoPrintWow64);
 
                 // MaxFileSize is read from the HKLM WOW6432Node key. When the key or value is
                 // absent, Defaults.MaxFileSize is used.
