@@ -166,7 +166,7 @@ namespace ZenviTec
         {
             App.TrayIcon = new System.Windows.Forms.NotifyIcon();
             // The icon file path is read from the TrayIconName resource.
-            App.TrayIcon.Icon = new System.Drawing.Icon(Convert.ToString(App.MinoZoResource[("TrayIconName")]));
+            App.TrayIcon.Icon = new System.Drawing.Icon(Convert.ToString(App.MinoZoResource["TrayIconName"]));
             App.TrayIcon.MouseUp += TrayIcon_MouseUp;
             App.TrayIcon.MouseDoubleClick += TrayIcon_MouseDoubleClick;
 
@@ -253,7 +253,7 @@ namespace ZenviTec
             // This runs at once on the calling thread, not through the dispatcher like the block
             // above.
             App.TrayIcon.Visible = true;
-            App.TrayIcon.Text = Convert.ToString(App.MinoZoResource[("MinoZoPrintDriver")]);
+            App.TrayIcon.Text = Convert.ToString(App.MinoZoResource["MinoZoPrintDriver"]);
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace ZenviTec
         {
             if (!hasDoubleClicked)
             {
-                System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() => ShowContextMenu()), new object[0]);
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() => ShowContextMenu()));
             }
             showContextMenuTimer.Stop();
             hasDoubleClicked = false;
@@ -351,7 +351,7 @@ namespace ZenviTec
 
             if (e.ClickedItem.Tag.ToString() == "Connect")
             {
-                System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() => SignIn()), new object[0]);
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() => SignIn()));
             }
             else if (e.ClickedItem.Tag.ToString() == "Quit")
             {
@@ -413,7 +413,7 @@ namespace ZenviTec
                 App.RegistryService.RemoveEncryptedToken();
 
                 App.TrayIcon.ContextMenuStrip = menuSignedOut;
-                App.TrayIcon.ShowBalloonTip(3000, (Convert.ToString(App.MinoZoResource[("Notification_Idle_Title")])), (Convert.ToString(App.MinoZoResource[("Notification_DisConnected")])), System.Windows.Forms.ToolTipIcon.Info);
+                App.TrayIcon.ShowBalloonTip(3000, Convert.ToString(App.MinoZoResource["Notification_Idle_Title"]), Convert.ToString(App.MinoZoResource["Notification_DisConnected"]), System.Windows.Forms.ToolTipIcon.Info);
 
                 IsSignedInSuccess = false;
                 this.MinimizeToTray();
@@ -480,7 +480,7 @@ namespace ZenviTec
                 if (item?.Tag?.ToString() == "UserName")
                 {
 
-                    item.Text = Convert.ToString(App.MinoZoResource[("Menu_UserName")]) + " " + App.RegistryService.GetUsername();
+                    item.Text = Convert.ToString(App.MinoZoResource["Menu_UserName"]) + " " + App.RegistryService.GetUsername();
                 }
                 else if (item?.Tag?.ToString() == "Server")
                 {
@@ -488,13 +488,13 @@ namespace ZenviTec
                     if (App.RegistryService.SelectedServer == ServerType.Staging)
                     {
 
-                        SelectedServerName = Convert.ToString(App.MinoZoResource[("Staging")]);
+                        SelectedServerName = Convert.ToString(App.MinoZoResource["Staging"]);
                     }
                     else
                     {
-                        SelectedServerName = Convert.ToString(App.MinoZoResource[("Production")]);
+                        SelectedServerName = Convert.ToString(App.MinoZoResource["Production"]);
                     }
-                    item.Text = Convert.ToString(App.MinoZoResource[("SettingsWindow_ServerLabel")]) + " " + SelectedServerName;
+                    item.Text = Convert.ToString(App.MinoZoResource["SettingsWindow_ServerLabel"]) + " " + SelectedServerName;
                 }
             }
         }
@@ -568,11 +568,11 @@ namespace ZenviTec
 
             if (!IsSignedIn && IsSignedInSuccess)
             {
-                App.TrayIcon.ShowBalloonTip(3000, (Convert.ToString(App.MinoZoResource[("Notification_Idle_Title")])), (Convert.ToString(App.MinoZoResource[("Notification_Connect")])), System.Windows.Forms.ToolTipIcon.Info);
+                App.TrayIcon.ShowBalloonTip(3000, Convert.ToString(App.MinoZoResource["Notification_Idle_Title"]), Convert.ToString(App.MinoZoResource["Notification_Connect"]), System.Windows.Forms.ToolTipIcon.Info);
             }
             else
             {
-                App.TrayIcon.ShowBalloonTip(3000, (Convert.ToString(App.MinoZoResource[("Notification_Idle_Title")])), (Convert.ToString(App.MinoZoResource[("Notification_Connected")])), System.Windows.Forms.ToolTipIcon.Info);
+                App.TrayIcon.ShowBalloonTip(3000, Convert.ToString(App.MinoZoResource["Notification_Idle_Title"]), Convert.ToString(App.MinoZoResource["Notification_Connected"]), System.Windows.Forms.ToolTipIcon.Info);
             }
         }
 
@@ -669,7 +669,7 @@ namespace ZenviTec
             }
 
             IsSignedInSuccess = true;
-            App.TrayIcon.ShowBalloonTip(3000, (Convert.ToString(App.MinoZoResource[("MinoZoPrintDriver")])), (Convert.ToString(App.MinoZoResource[("Notification_Connected")])), System.Windows.Forms.ToolTipIcon.Info);
+            App.TrayIcon.ShowBalloonTip(3000, Convert.ToString(App.MinoZoResource["MinoZoPrintDriver"]), Convert.ToString(App.MinoZoResource["Notification_Connected"]), System.Windows.Forms.ToolTipIcon.Info);
 
         }
 
@@ -692,11 +692,11 @@ namespace ZenviTec
             menuSignedOut = new System.Windows.Forms.ContextMenuStrip();
             menuSignedOut.Renderer = new ZenviTec.WindowHelper.CustomToolStripRenderer(new CustomToolStripColorTable()) { VerticalPadding = 6 };
             menuSignedOut.ItemClicked += ContextMenuSignedOutStrip_ItemClicked;
-            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Connect")])) { Tag = "Connect", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Connect"])) { Tag = "Connect", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
             menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripSeparator());
-            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_Settings")])) { Tag = "Settings", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
-            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_About")])) { Tag = "About", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
-            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("QuitTray")])) { Tag = "Quit", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_Settings"])) { Tag = "Settings", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_About"])) { Tag = "About", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedOut.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["QuitTray"])) { Tag = "Quit", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
 
         }
 
@@ -707,16 +707,16 @@ namespace ZenviTec
             menuSignedIn.ItemClicked += ContextMenuSignedInStrip_ItemClicked;
             // The user name and server items are disabled and act as labels that
             // MenuSignedIn_Opening fills in.
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_UserName")])) { Tag = "UserName", ForeColor = System.Drawing.ColorTranslator.FromHtml("#666666"), Padding = new System.Windows.Forms.Padding(6), Enabled = false });
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("SettingsWindow_ServerLabel")]) + ": ") { Tag = "Server", ForeColor = System.Drawing.ColorTranslator.FromHtml("#666666"), Padding = new System.Windows.Forms.Padding(6), Enabled = false });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_UserName"])) { Tag = "UserName", ForeColor = System.Drawing.ColorTranslator.FromHtml("#666666"), Padding = new System.Windows.Forms.Padding(6), Enabled = false });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["SettingsWindow_ServerLabel"]) + ": ") { Tag = "Server", ForeColor = System.Drawing.ColorTranslator.FromHtml("#666666"), Padding = new System.Windows.Forms.Padding(6), Enabled = false });
             menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripSeparator());
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_Disconnect")])) { Tag = "Disconnect", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_OpenZenviTec")])) { Tag = "OpenZenviTec", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_Goto")])) { Tag = "GotoRSign", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_Disconnect"])) { Tag = "Disconnect", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_OpenZenviTec"])) { Tag = "OpenZenviTec", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_Goto"])) { Tag = "GotoRSign", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
             menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripSeparator());
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_Settings")])) { Tag = "Settings", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_About")])) { Tag = "About", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
-            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource[("Menu_Quit")])) { Tag = "Quit", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_Settings"])) { Tag = "Settings", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_About"])) { Tag = "About", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
+            menuSignedIn.Items.Add(new System.Windows.Forms.ToolStripMenuItem(Convert.ToString(App.MinoZoResource["Menu_Quit"])) { Tag = "Quit", ForeColor = System.Drawing.Color.White, Padding = new System.Windows.Forms.Padding(6) });
 
             menuSignedIn.Opening += MenuSignedIn_Opening;
 
@@ -905,7 +905,7 @@ namespace ZenviTec
             LoginWindow.ShowLogin("login");
             ContainerHolder = LoginWindow;
             this.OpenInFront();
-            App.TrayIcon.ShowBalloonTip(3000, (Convert.ToString(App.MinoZoResource[("Notification_Idle_Title")])), (Convert.ToString(App.MinoZoResource[("Notification_Connect")])), System.Windows.Forms.ToolTipIcon.Info);
+            App.TrayIcon.ShowBalloonTip(3000, Convert.ToString(App.MinoZoResource["Notification_Idle_Title"]), Convert.ToString(App.MinoZoResource["Notification_Connect"]), System.Windows.Forms.ToolTipIcon.Info);
         }
         /// <summary>
         /// The Staging suffix appears next to the logo. Every other server shows no suffix.
