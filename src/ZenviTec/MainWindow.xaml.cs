@@ -525,15 +525,15 @@ namespace ZenviTec
             namedPipeServerStreamListen.WaitForConnection();
             try
             {
-                StreamString namedPipeServerStream = new StreamString(namedPipeServerStreamListen);
+                StreamString streamString = new StreamString(namedPipeServerStreamListen);
                 // The greeting is written before the file list is read. A client has to read it
                 // before its JSON list is read.
-                namedPipeServerStream.WriteString("MinoZoDesktopServicePipeServer");
+                streamString.WriteString("MinoZoDesktopServicePipeServer");
                 try
                 {
                     // The payload is a JSON array of FileStructure. A "null" body yields null and
                     // adds nothing, but the print options screen is still opened.
-                    var data = JsonConvert.DeserializeObject<List<FileStructure>>(namedPipeServerStream.ReadString());
+                    var data = JsonConvert.DeserializeObject<List<FileStructure>>(streamString.ReadString());
                     if (data != null)
                     {
                         foreach (var file in data)
@@ -838,12 +838,12 @@ namespace ZenviTec
         private void wnd_NextPrepareEvent(object value)
         {
 
-            object[] constraints = value as object[];
+            object[] args = value as object[];
             this.ContainerHolder = this.PrepareOptions;
-            this.PrepareOptions.SelectedTemplateID = new Guid(constraints[0].ToString());
-            this.PrepareOptions.TemplateType = constraints[1].ToString();
-            this.PrepareOptions.EnvelopeDetails = (EnvelopeDetails)constraints[2];
-            this.PrepareOptions.FileInfo = (ObservableCollection<FileDetails>)constraints[3];
+            this.PrepareOptions.SelectedTemplateID = new Guid(args[0].ToString());
+            this.PrepareOptions.TemplateType = args[1].ToString();
+            this.PrepareOptions.EnvelopeDetails = (EnvelopeDetails)args[2];
+            this.PrepareOptions.FileInfo = (ObservableCollection<FileDetails>)args[3];
             this.PrepareOptions.BackTemplateEvent -= wnd_BackPrepareEvent;
             this.PrepareOptions.BackTemplateEvent += wnd_BackPrepareEvent;
             this.PrepareOptions.OpenConfirmationEvent -= wnd_NextConfirmationEvent;
@@ -861,11 +861,11 @@ namespace ZenviTec
         /// </summary>
         private void wnd_NextTemplateEvent(object value)
         {
-            object[] constraints = value as object[];
+            object[] args = value as object[];
             this.ContainerHolder = this.TemplateRuleOptions;
-            this.TemplateRuleOptions.PrintOptionChecked = Convert.ToInt32(constraints[0]);
-            this.TemplateRuleOptions.TemplateList = (TemplateOrRuleList)constraints[1];
-            this.TemplateRuleOptions.FileInfo = (ObservableCollection<FileDetails>)constraints[2];
+            this.TemplateRuleOptions.PrintOptionChecked = Convert.ToInt32(args[0]);
+            this.TemplateRuleOptions.TemplateList = (TemplateOrRuleList)args[1];
+            this.TemplateRuleOptions.FileInfo = (ObservableCollection<FileDetails>)args[2];
             TemplateRuleOptions.NextPrepareEvent -= wnd_NextPrepareEvent;
             TemplateRuleOptions.NextPrepareEvent += wnd_NextPrepareEvent;
             TemplateRuleOptions.BackDocumentEvent -= wnd_BackDocumentEvent;
