@@ -51,7 +51,7 @@ namespace ZenviTec.ViewModels
                 OnPropertyChanged("RecipientType");
             }
         }
-        public KeyValuePair<Guid, string> _selectedItem { get; set; }
+        private KeyValuePair<Guid, string> _selectedItem;
         public KeyValuePair<Guid, string> SelectedItem
         {
             get
@@ -408,13 +408,13 @@ namespace ZenviTec.ViewModels
                 // least one signer, at most one prefill, no more than 10 files, names and emails
                 // present, emails well formed, then no duplicate signer in parallel mode, then the
                 // order sequence.
-                if (CheckSignerExists(Constants.RecipientTypes.Signer) == 0)
+                if (CountRecipients(Constants.RecipientTypes.Signer) == 0)
                 {
                     IsPrintEnabled = true;
                     IsBackEnabled = true;
                     MessageBox.Show(Convert.ToString(App.MinoZoResource["PrintError_OneSigner"]), "Warning");
                 }
-                else if (CheckSignerExists(Constants.RecipientTypes.Prefill) > 1)
+                else if (CountRecipients(Constants.RecipientTypes.Prefill) > 1)
                 {
                     IsPrintEnabled = true;
                     IsBackEnabled = true;
@@ -523,8 +523,8 @@ namespace ZenviTec.ViewModels
                             IsPrintEnabled = true;
                             IsBackEnabled = true;
                             status = false;
-                            App.Logger.Log(LogLevels.TRACE, "Error while sending the envelope. " + ex.Message.ToString());
-                            MessageBox.Show("Error while sending the envelope. " + ex.Message.ToString(), "Warning");
+                            App.Logger.Log(LogLevels.TRACE, "Error while sending the envelope. " + ex.Message);
+                            MessageBox.Show("Error while sending the envelope. " + ex.Message, "Warning");
                             return;
                         }
                         finally
@@ -653,9 +653,9 @@ namespace ZenviTec.ViewModels
         }
 
         /// <summary>
-        /// Counts the rows of the given recipient type. Despite the name, it works for any type.
+        /// Counts the rows of the given recipient type.
         /// </summary>
-        private int CheckSignerExists(Guid RecipientType)
+        private int CountRecipients(Guid RecipientType)
         {
             int count = 0;
             foreach (TemplateRecipientList item in TemplateRoleBasicInfo)
@@ -673,11 +673,11 @@ namespace ZenviTec.ViewModels
             bool result = false;
             // Emails are trimmed and compared without regard to case. A null email among the rows
             // would throw in Trim. Print only gets here after the empty-email check has passed.
-            var itemsGroupedByPlace = TemplateRoleBasicInfo.Where(x => x.RecipientTypeID == RecipientType).ToList().GroupBy(x => x.RecipientEmail.Trim(), StringComparer.OrdinalIgnoreCase).Where(g => g.Count() > 1)
+            var itemsGroupedByEmail = TemplateRoleBasicInfo.Where(x => x.RecipientTypeID == RecipientType).ToList().GroupBy(x => x.RecipientEmail.Trim(), StringComparer.OrdinalIgnoreCase).Where(g => g.Count() > 1)
                    .Select(y => new { Element = y.Key, Counter = y.Count() }).ToList();
-            if (itemsGroupedByPlace.Count > 0)
+            if (itemsGroupedByEmail.Count > 0)
             {
-                result = itemsGroupedByPlace.Any(x => x.Counter > 1);
+                result = itemsGroupedByEmail.Any(x => x.Counter > 1);
             }
             return result;
         }
