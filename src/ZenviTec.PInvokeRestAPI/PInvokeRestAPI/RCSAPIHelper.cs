@@ -23,7 +23,7 @@ namespace ZenviTec.PInvokeRestAPI
         /// instead.
         /// </summary>
         public static APILogger Logger = null;
-        public static string logPath = Path.Combine(System.IO.Path.GetTempPath(), "MinoZo.APIPrintDriverApplication.txt");
+        public static string logPath = Path.Combine(Path.GetTempPath(), "MinoZo.APIPrintDriverApplication.txt");
         public static APILogLevels logLevel = APILogLevels.DEBUG;
         /// <summary>
         /// These fields are static, so constructing a second helper changes the log path and level
@@ -111,7 +111,6 @@ namespace ZenviTec.PInvokeRestAPI
         public UserInfoResponse GetUserInfo(string tokenType, string token)
         {
             new APILogger(logPath, logLevel).Log(APILogLevels.TRACE, "GetUserInfo is called");
-            var responsemsg = new HttpResponseMessage();
             using HttpClient httpClient = new HttpClient
             {
                 BaseAddress = new Uri(GetRCSLink())
@@ -119,7 +118,7 @@ namespace ZenviTec.PInvokeRestAPI
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             httpClient.DefaultRequestHeaders.Add("Authorization", tokenType + " " + token);
-            responsemsg = httpClient.GetAsync(APIConstants.Endpoint.RCS.RSignUserInfo).Result;
+            var responsemsg = httpClient.GetAsync(APIConstants.Endpoint.RCS.RSignUserInfo).Result;
             var result = responsemsg.Content.ReadAsStringAsync().Result;
 
             // The body is parsed twice: first to a JToken and back to text, then into
@@ -135,7 +134,6 @@ namespace ZenviTec.PInvokeRestAPI
         public RestResponseMessage ForgotPassword(string userEmail, int server)
         {
             new APILogger(logPath, logLevel).Log(APILogLevels.TRACE, "ForgotPassword is called");
-            var responsemsg = new HttpResponseMessage();
             var forgotPasswordModel = new ForgotPasswordModel()
             {
                 UserEmailAddress = userEmail,
@@ -152,7 +150,7 @@ namespace ZenviTec.PInvokeRestAPI
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-            responsemsg = httpClient.PostAsync(APIConstants.Endpoint.RSign.Account.ForgotPassword, content).Result;
+            var responsemsg = httpClient.PostAsync(APIConstants.Endpoint.RSign.Account.ForgotPassword, content).Result;
             var result = responsemsg.Content.ReadAsStringAsync().Result;
             var Result = JsonConvert.DeserializeObject<RestResponseMessage>(result);
             // Logs the object's type name, not its contents, since RestResponseMessage does not

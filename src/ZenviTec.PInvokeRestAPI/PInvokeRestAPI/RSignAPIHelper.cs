@@ -212,8 +212,8 @@ namespace ZenviTec.PInvokeRestAPI
                 return customServerUrl;
             // A missing registry value defaults to Production. Any value that is neither
             // Production nor Staging selects the demo server.
-            ServerType Servertype = (ServerType)(RegistryHelper.ReadRegistry("Server") ?? ServerType.Production);
-            switch (Servertype)
+            ServerType serverType = (ServerType)(RegistryHelper.ReadRegistry("Server") ?? ServerType.Production);
+            switch (serverType)
             {
                 case ServerType.Production:
                     return APIConstants.APIUrls.RSign_Prod;
@@ -231,7 +231,7 @@ namespace ZenviTec.PInvokeRestAPI
         /// <summary>
         /// Returns the user's templates, rules, master templates and master rules in one call.
         /// </summary>
-        public ZenviTec.PInvokeRestAPI.Models.RSign.TemplateListResponse GetTemplateAndRuleList(string token,string userEmail)
+        public TemplateListResponse GetTemplateAndRuleList(string token,string userEmail)
         {
 
             APILogger logger = new APILogger(logPath, logLevel);
@@ -258,7 +258,7 @@ namespace ZenviTec.PInvokeRestAPI
                     StreamReader reader = new StreamReader(response.Content.ReadAsStreamAsync().Result);
 
 
-                     ZenviTec.PInvokeRestAPI.Models.RSign.TemplateListResponse templateResponse = JsonConvert.DeserializeObject<ZenviTec.PInvokeRestAPI.Models.RSign.TemplateListResponse>(reader.ReadToEnd());
+                     TemplateListResponse templateResponse = JsonConvert.DeserializeObject<TemplateListResponse>(reader.ReadToEnd());
 
                     // A non-200 response is only logged; the parsed object is still returned to
                     // the caller.
@@ -286,7 +286,7 @@ namespace ZenviTec.PInvokeRestAPI
             {
                 logger.Log(APILogLevels.ERROR, $"{e.ToString()}",
                     "RSignAPIHelper.cs", nameof(GetTemplateAndRuleList));
-                return new ZenviTec.PInvokeRestAPI.Models.RSign.TemplateListResponse()
+                return new TemplateListResponse()
                 {
                     StatusCode = System.Net.HttpStatusCode.NoContent,
                     Message = e.ToString()
@@ -400,7 +400,7 @@ namespace ZenviTec.PInvokeRestAPI
                 return new ResponseMessageForSendEnvelope()
                 {
                     StatusCode = System.Net.HttpStatusCode.NoContent,
-                    Message = e.Message.ToString()
+                    Message = e.Message
                 };
             }
         }
@@ -505,7 +505,7 @@ namespace ZenviTec.PInvokeRestAPI
                 return new ResponseMessageForZenviTecEnvelopeDetails()
                 {
                     StatusCode = System.Net.HttpStatusCode.NoContent,
-                    Message = e.Message.ToString()
+                    Message = e.Message
                 };
             }
         }

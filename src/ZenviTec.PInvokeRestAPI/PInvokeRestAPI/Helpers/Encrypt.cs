@@ -19,20 +19,20 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
                     return null;
                 }
 
-                byte[] key = System.Text.Encoding.UTF8.GetBytes(sEncryptionKey);
+                byte[] key = Encoding.UTF8.GetBytes(sEncryptionKey);
 
                 var provider = new DESCryptoServiceProvider();
 
                 var inputInBytes = Convert.FromBase64String(stringToDecrypt);
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                System.Security.Cryptography.CryptoStream cs = new System.Security.Cryptography.CryptoStream(ms, provider.CreateDecryptor(key, IV), System.Security.Cryptography.CryptoStreamMode.Write);
+                MemoryStream ms = new MemoryStream();
+                CryptoStream cs = new CryptoStream(ms, provider.CreateDecryptor(key, IV), CryptoStreamMode.Write);
                 cs.Write(inputInBytes, 0, inputInBytes.Length);
                 cs.FlushFinalBlock();
 
-                return System.Text.Encoding.UTF8.GetString(ms.ToArray());
+                return Encoding.UTF8.GetString(ms.ToArray());
 
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return null;
             }
@@ -47,19 +47,19 @@ namespace ZenviTec.PInvokeRestAPI.Helpers
                     return null;
                 }
 
-                byte[] key = System.Text.Encoding.UTF8.GetBytes(SEncryptionKey);
+                byte[] key = Encoding.UTF8.GetBytes(SEncryptionKey);
 
                 var provider = new DESCryptoServiceProvider();
 
-                var inputInBytes = System.Text.Encoding.UTF8.GetBytes(stringToEncrypt);
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                System.Security.Cryptography.CryptoStream cs = new System.Security.Cryptography.CryptoStream(ms, provider.CreateEncryptor(key, IV), System.Security.Cryptography.CryptoStreamMode.Write);
+                var inputInBytes = Encoding.UTF8.GetBytes(stringToEncrypt);
+                MemoryStream ms = new MemoryStream();
+                CryptoStream cs = new CryptoStream(ms, provider.CreateEncryptor(key, IV), CryptoStreamMode.Write);
                 cs.Write(inputInBytes, 0, inputInBytes.Length);
                 cs.FlushFinalBlock();
                 return Convert.ToBase64String(ms.ToArray());
 
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return null;
             }
