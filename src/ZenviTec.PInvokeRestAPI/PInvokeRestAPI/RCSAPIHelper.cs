@@ -128,7 +128,7 @@ namespace ZenviTec.PInvokeRestAPI
         }
 
         /// <summary>
-        /// server == 1 selects the stage reset page, any other value production; the request itself
+        /// ServerType.Staging selects the stage reset page, any other value production; the request itself
         /// goes to the registry-selected host, so the two can disagree.
         /// </summary>
         public RestResponseMessage ForgotPassword(string userEmail, int server)
@@ -138,7 +138,7 @@ namespace ZenviTec.PInvokeRestAPI
             {
                 UserEmailAddress = userEmail,
                 FromEmailAddress = "contracts@mailer.example",
-                CallbackUrl = server == 1 ? APIConstants.APIUrls.RSign_App_Stage + "Account/ResetPassword?" : APIConstants.APIUrls.RSign_App_Prod + "Account/ResetPassword?"
+                CallbackUrl = server == (int)ServerType.Staging ? APIConstants.APIUrls.RSign_App_Stage + "Account/ResetPassword?" : APIConstants.APIUrls.RSign_App_Prod + "Account/ResetPassword?"
             };
             var json = JsonConvert.SerializeObject(forgotPasswordModel);
 
