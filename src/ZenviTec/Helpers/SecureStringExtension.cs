@@ -8,7 +8,7 @@ namespace ZenviTec.Helpers
         /// <summary>
         /// Tranforms a string into a secure secret so we dont store access tokens in plaintext in memory
         /// </summary>
-        public static System.Security.SecureString ConvertToSecureString(this string input)
+        public static SecureString ConvertToSecureString(this string input)
         {
             var secure = new SecureString();
             // Empty input gives an empty SecureString; null input throws.
@@ -22,7 +22,7 @@ namespace ZenviTec.Helpers
         /// <summary>
         /// Converts a SecureString back to plain text to Decrypt it
         /// </summary>
-        public static string ConvertToString(this System.Security.SecureString secureString)
+        public static string ConvertToString(this SecureString secureString)
         {
             // Starts at zero so the finally block frees nothing if the conversion throws before
             // allocating.

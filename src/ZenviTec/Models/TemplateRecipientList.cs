@@ -12,7 +12,7 @@ namespace ZenviTec.Models
         /// <summary>
         /// A local field (not used in the view)
         /// </summary>
-        string _recipientNametype;
+        string _recipientName;
         /// <summary>
         /// A local field (not used in the view)
         /// </summary>
@@ -44,10 +44,10 @@ namespace ZenviTec.Models
         public Guid TemplateID { get; set; }
         public string RecipientName
         {
-            get => _recipientNametype;
+            get => _recipientName;
             set
             {
-                _recipientNametype = value;
+                _recipientName = value;
                 OnPropertyChanged(nameof(RecipientName));
             }
         }
@@ -68,7 +68,7 @@ namespace ZenviTec.Models
         /// <summary>
         /// Internal type of recipient
         /// </summary>
-        Guid _recipientTypeID { get; set; }
+        Guid _recipientTypeID;
         /// <summary>
         /// Setting this also rewrites name, email and the prefill flag, so it should be assigned
         /// before those if they are to keep explicit values.
